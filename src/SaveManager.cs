@@ -73,6 +73,7 @@ public class SaveManager : MonoBehaviour {
 	private void ReturnToDefault() {
 
 		Debug.Log("Return to default function");
+		currentMovieName = defaultMovieName;
 		if (currentMarkers != null) {
 			currentMarkers.SetActive(false);
 		}
