@@ -113,7 +113,7 @@ public class Tour
             }
             for (int j = 1; j < movies.Length; j++)
             {
-                var marker = Button<Navigator>(markers.transform, "To" + movies[j], At(0, 40 * j - 80));
+                var marker = Button<Navigator>(markers.transform, "To" + movies[j], At(0, 40 * j));
                 marker.type = Navigation.ChangeVideo;
                 marker.isZoomOn = true;
                 marker.audioOnLook = marker.gameObject.AddComponent<AudioSource>();
