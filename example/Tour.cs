@@ -61,8 +61,9 @@ public class Tour
         string[] movies = { "Lobby", "Garden", "Tower", "Quiz" };
         for (int i = 0; i < movies.Length; i++)
         {
-            Button<Navigator>(map.transform, movies[i], new Vector3(2 * i - 3, 3, 5)).type = Navigation.ChangeVideo;
-            map.transform.GetChild(i).gameObject.AddComponent<Image>();
+            var marker = Button<Navigator>(map.transform, movies[i], new Vector3(2 * i - 3, 3, 5));
+            marker.type = Navigation.ChangeVideo;
+            marker.gameObject.AddComponent<Image>();
         }
 
         var head = Make("Head", null);
@@ -208,12 +209,16 @@ public class Tour
             switch (words[0])
             {
                 case "look":
-                    Camera.main.transform.LookAt((GameObject.Find(words[1]) ?? throw new FormatException()).transform.position);
-                    Run(Seconds(2, 3));
+                    var target = GameObject.Find(words[1]) ?? throw new FormatException();
+                    var seconds = Seconds(2, 3);
+                    Camera.main.transform.LookAt(target.transform.position);
+                    Run(seconds);
                     break;
                 case "turn":
-                    Camera.main.transform.rotation = Quaternion.Euler(Number(1), Number(2), 0);
-                    Run(Seconds(3, 1));
+                    var turn = Quaternion.Euler(Number(1), Number(2), 0);
+                    seconds = Seconds(3, 1);
+                    Camera.main.transform.rotation = turn;
+                    Run(seconds);
                     break;
                 case "click":
                     Input.held[0] = true;
@@ -224,10 +229,12 @@ public class Tour
                 case "drag":
                     int button = Array.IndexOf(new[] { "", "right", "middle" }, words[1]);
                     var from = Input.mousePosition;
+                    var move = new Vector3(Number(2), Number(3), 0);
+                    seconds = Seconds(4, 1);
                     Input.held[button] = true;
                     Run(FrameLength);
-                    Input.mousePosition = from + new Vector3(Number(2), Number(3), 0);
-                    Run(Seconds(4, 1));
+                    Input.mousePosition = from + move;
+                    Run(seconds);
                     Input.held[button] = false;
                     Input.mousePosition = from;
                     Run(FrameLength);

@@ -46,9 +46,9 @@ namespace UnityEngine
             Time.time += seconds;
             foreach (var b in Live()) if (!b.awoken) { b.awoken = true; Call(b, "Awake"); }
             foreach (var b in Live()) if (!b.started && b.enabled) { b.started = true; Call(b, "Start"); }
-            foreach (var b in Live()) if (b.started && b.enabled && b) Call(b, "Update");
-            foreach (var b in Live()) if (b) b.Resume();
-            foreach (var b in Live()) if (b.started && b.enabled && b) Call(b, "LateUpdate");
+            foreach (var b in Live()) if (b.started && b.enabled) Call(b, "Update");
+            foreach (var b in Live()) b.Resume();
+            foreach (var b in Live()) if (b.started && b.enabled) Call(b, "LateUpdate");
             foreach (var o in doomed) o.Kill();
             doomed.Clear();
             Array.Copy(Input.held, Input.wasHeld, 3);
@@ -210,7 +210,6 @@ namespace UnityEngine
             p?.children.Add(this);
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         internal Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
@@ -436,12 +435,11 @@ namespace UnityEngine
     public class MeshFilter : Component { public Mesh mesh = new Mesh(); }
     public class Canvas : Behaviour { }
 
+    /// <summary>Plays no animation: only its speed is kept.</summary>
     public class Animator : Behaviour
     {
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public float speed = 1;
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
+        public void SetBool(string name, bool value) { }
     }
 
     public class AudioSource : Behaviour
