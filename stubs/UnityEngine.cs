@@ -30,7 +30,6 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var o in objects.ToList()) o.Kill();
-            objects.Clear();
             doomed.Clear();
             sceneToLoad = null;
             quitRequested = false;
