@@ -16,6 +16,12 @@ public class ButtonFinder : MonoBehaviour {
         if (Physics.Raycast(transform.position, transform.forward, out hit, 100, mask)
             && hit.collider.gameObject.GetComponent<CoreAction>())
         {
+            // Gaze moving straight to another target loses the old one and starts the timer anew.
+            if (_tempAction && _tempAction != hit.collider.gameObject.GetComponent<CoreAction>())
+            {
+                _tempAction.LookLost("Look Lost in: " + gameObject.name + "  -->  " + _tempAction.gameObject.name);
+                _time = 0;
+            }
             _tempAction = hit.collider.gameObject.GetComponent<CoreAction>();
             return true;
         }

@@ -20,8 +20,8 @@ public class Buttons : CoreAction {
 		// Needs a MenuControl on this same GameObject, because the end of playback toggles pause
 		// through it.
 		player.OnEnd = Ender;
-		// Start fires Action itself, so a Play button loads fileName straight away.
-		Action ("Starting video");
+		// Start fires Action for a Play button, so it loads fileName straight away.
+		if (button == ButtonsGUI.Play) Action ("Starting video");
 	}
 	
 	/// <summary>

@@ -41,10 +41,10 @@ public class SaveManager : MonoBehaviour {
 			}
 			Debug.Log(movie.movieName);
 		}
-		// Destroy only takes effect at the end of the frame, so the rest of Awake still runs and
-		// instance is still overwritten with this duplicate.
+		// A duplicate is destroyed and leaves instance to the manager kept from the first scene.
 		if (instance != null && instance != this) {
 			Destroy(this.gameObject);
+			return;
 		}
 		instance = this;
 		DontDestroyOnLoad(this.gameObject);
@@ -190,11 +190,11 @@ public class SaveManager : MonoBehaviour {
 				}
 			}
 		} else {
-			// Here defaultMovieName is loaded as a path, and the previous markers are shown again.
+			// Here the default movie's path is loaded, and the previous markers are shown again.
 			Debug.Log("No video with this name found, playing default");
 			currentMovieName = defaultMovieName;
 			try {
-				player.Load(defaultMovieName);
+				player.Load(defaultMovie.path);
 				UpdateMap();
 			} catch (System.Exception e) {
 				Debug.Log("error: "+ e);

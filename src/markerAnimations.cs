@@ -7,13 +7,16 @@ public class markerAnimations : MonoBehaviour {
     public markerAnimations otherAnimator;
     private Animator[] animators;
     private bool isFast;
+    private bool isChanging;
     public float speedMultiplier = 1.5f;
 	// Use this for initialization
 	void Start () {
         animators = GetComponentsInChildren<Animator>();
     }
     public void ChangeAnimation() {
-        // Each linked animator toggles as well; two that point at each other recurse without end.
+        // Each linked animator toggles as well, once each even where the links form a loop.
+        if (isChanging) return;
+        isChanging = true;
         if (otherAnimator != null) {
             otherAnimator.ChangeAnimation();
         }
@@ -29,5 +32,6 @@ public class markerAnimations : MonoBehaviour {
             }
             isFast = true;
         }
+        isChanging = false;
     }
 }

@@ -38,13 +38,13 @@ namespace UnityEngine
             Array.Clear(Input.held); Array.Clear(Input.wasHeld);
         }
 
-        /// <summary>One frame: Awake, Start, Update, the due coroutines, LateUpdate, then destruction and scene loading.</summary>
+        /// <summary>One frame: Awake, Start (not for what Awake destroyed), Update, the due coroutines, LateUpdate, then destruction and scene loading.</summary>
         public static void Frame(float seconds)
         {
             Time.deltaTime = seconds;
             Time.time += seconds;
             foreach (var b in Live()) if (!b.awoken) { b.awoken = true; Call(b, "Awake"); }
-            foreach (var b in Live()) if (!b.started && b.enabled) { b.started = true; Call(b, "Start"); }
+            foreach (var b in Live()) if (!b.started && b.enabled && !doomed.Contains(b.gameObject)) { b.started = true; Call(b, "Start"); }
             foreach (var b in Live()) if (b.started && b.enabled) Call(b, "Update");
             foreach (var b in Live()) b.Resume();
             foreach (var b in Live()) if (b.started && b.enabled) Call(b, "LateUpdate");

@@ -43,6 +43,9 @@ public class TourTests
         tour.Do("look ToGarden 1");
         Assert.Equal(0.5f, tour.progress.fillAmount);
         Assert.Equal(Color.Lerp(Tour.Start, Tour.End, 0.5f), tour.progress.material.GetColor("_Color"));
+        Assert.StartsWith("scene Lobby", tour.Do("look ToTower 1"));
+        Assert.Equal(0.5f, tour.progress.fillAmount);
+        Assert.Equal(1f, GameObject.Find("ToGarden").transform.localScale.x, 0.0001);
         tour.Do("turn 0 180");
         Assert.Equal(0, tour.progress.fillAmount);
         Assert.StartsWith("scene Tower", tour.Do("look ToTower 2"));
@@ -54,12 +57,17 @@ public class TourTests
     {
         var marker = GameObject.Find("ToGarden");
         var arrow = marker.GetComponentInChildren<Animator>();
+        var towerArrow = GameObject.Find("ToTower").GetComponentInChildren<Animator>();
+        Find<markerAnimations>("ToGarden").otherAnimator = Find<markerAnimations>("ToTower");
+        Find<markerAnimations>("ToTower").otherAnimator = Find<markerAnimations>("ToGarden");
         tour.Do("look ToGarden 1");
         Assert.Equal(1.1f, marker.transform.localScale.x, 0.0001);
         Assert.Equal(1.5f, arrow.speed);
+        Assert.Equal(1.5f, towerArrow.speed);
         Assert.StartsWith("scene Garden | player photo garden.jpg PLAYING", tour.Do("look ToGarden"));
         Assert.Equal(1f, marker.transform.localScale.x, 0.0001);
         Assert.Equal(1f, arrow.speed);
+        Assert.Equal(1f, towerArrow.speed);
         Assert.False(Markers("Lobby").activeSelf);
         Assert.True(Markers("Garden").activeSelf);
         Assert.Equal(Tour.Current, Find<Image>("Garden").color);
@@ -187,7 +195,19 @@ public class TourTests
         tour.Do("click");
         tour.Do("look MenuScene 2");
         Assert.StartsWith("scene Menu | player video.mp4 PLAYING", tour.Do("turn 0 180"));
-        Assert.True(SaveManager.Instance);
+        var manager = SaveManager.Instance;
+        Assert.True(manager);
+        new GameObject("SaveManager").AddComponent<SaveManager>();
+        var quit = new GameObject("Quit");
+        quit.transform.localPosition = new Vector3(5, 0, 0);
+        quit.AddComponent<BoxCollider>();
+        var exit = quit.AddComponent<Buttons>();
+        exit.button = ButtonsGUI.Exit;
+        exit.player = quit.AddComponent<MediaPlayerCtrl>();
+        exit.rend = quit.AddComponent<MeshRenderer>();
+        tour.Do("wait 0.1");
+        Assert.Same(manager, SaveManager.Instance);
+        Assert.False(Engine.quitRequested);
 
         var buttons = Find<Buttons>("Screen");
         var angle = Find<Renderer>("ProgressCircle").material;
@@ -199,6 +219,8 @@ public class TourTests
         Assert.Equal(-3.14f, angle.GetFloat("_Angle"));
 
         Assert.Contains("pause menu shown", tour.Do("end"));
+        tour.Do("look Quit 2");
+        Assert.True(Engine.quitRequested);
     }
 
     [Fact]
@@ -207,7 +229,7 @@ public class TourTests
         tour.Do("look ToTower 2");
         Tour.Set(Find<Navigator>("Garden"), "movieNameToPlay", "Nowhere");
         Assert.Contains("No video with this name found, playing default", Logged("look Garden 2"));
-        Assert.StartsWith("scene Tower | player Lobby looping PLAYING", tour.Status());
+        Assert.StartsWith("scene Tower | player lobby.mp4 looping PLAYING", tour.Status());
         Assert.StartsWith("scene Tower | player stereo photo tower.jpg", tour.Do("look Return 2"));
     }
 }
