@@ -17,7 +17,7 @@ public class ButtonFinder : MonoBehaviour {
             && hit.collider.gameObject.GetComponent<CoreAction>())
         {
             // Gaze moving straight to another target loses the old one and starts the timer anew.
-            if (_tempAction && _tempAction != hit.collider.gameObject.GetComponent<CoreAction>())
+            if (_tempAction && _tempAction.gameObject != hit.collider.gameObject)
             {
                 _tempAction.LookLost("Look Lost in: " + gameObject.name + "  -->  " + _tempAction.gameObject.name);
                 _time = 0;
