@@ -35,7 +35,7 @@ public class ButtonFinder : MonoBehaviour {
             {
                 if (_time != time)
                 {
-                    _time += 1f * Time.deltaTime;
+                    _time += Time.deltaTime;
                     CircUpdate();
                 }
                 // Once two seconds of steady gaze build up, the timer resets before Action fires,
