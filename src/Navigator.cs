@@ -13,7 +13,7 @@ public class Navigator : CoreAction {
 	public bool isZoomOn;
 	private bool moved = false;
 	private float cd = 0;
-	private MenuControl other;
+	private MenuControl menuController;
 	private float tapCooldown = 0f;
 	private bool tapped = false;
 	private markerAnimations mAnim;
@@ -23,7 +23,7 @@ public class Navigator : CoreAction {
 	void Start () 
 	{
 		mAnim = GetComponent<markerAnimations> ();	
-		other = GameObject.FindObjectOfType<MenuControl> ();
+		menuController = GameObject.FindObjectOfType<MenuControl> ();
 		// An empty name falls back to the GameObject's name, so a marker can be named after its
 		// target movie.
 		if (movieNameToPlay == string.Empty) {
@@ -43,9 +43,9 @@ public class Navigator : CoreAction {
 		Debug.Log (msg);
 		switch (type) {
 		case Navigation.Resume:
-			if(!tapped && other != null)
+			if(!tapped && menuController != null)
 			{
-				other.PauseChange();
+				menuController.PauseChange();
 			}
 			break;
 		case Navigation.Menu:

@@ -23,17 +23,17 @@ public class ShowText : MonoBehaviour {
 	
 	public void EnableText(){
 		Debug.Log(myText.Count);
-		foreach (Canvas i in myText)
+		foreach (Canvas canvas in myText)
         {
 			Debug.Log("wolololo");
-			i.transform.GetChild(0).gameObject.SetActive(true);
+			canvas.transform.GetChild(0).gameObject.SetActive(true);
 		}
 	}
 
 	public void DisableText(){
-		foreach (Canvas i in myText)
+		foreach (Canvas canvas in myText)
         {
-			i.transform.GetChild(0).gameObject.SetActive(false);
+			canvas.transform.GetChild(0).gameObject.SetActive(false);
 		}
 	}
 
